@@ -127,8 +127,8 @@ namespace VALNODEX
 			// 
 			// lb1
 			// 
-			this.lb1.DataSource = this.dstagsag1;
-			this.lb1.DisplayMember = "Table.Nev";
+			this.lb1.DataSource = this.dstagsag1._Table;
+			this.lb1.DisplayMember = "Nev";
 			this.lb1.Location = new System.Drawing.Point(0, 32);
 			this.lb1.Name = "lb1";
 			this.lb1.Size = new System.Drawing.Size(192, 290);
@@ -141,8 +141,8 @@ namespace VALNODEX
 			// 
 			// lb2
 			// 
-			this.lb2.DataSource = this.dstagsag1;
-			this.lb2.DisplayMember = "csoportok.Nev";
+			this.lb2.DataSource = this.dstagsag1.csoportok;
+			this.lb2.DisplayMember = "Nev";
 			this.lb2.Location = new System.Drawing.Point(208, 32);
 			this.lb2.Name = "lb2";
 			this.lb2.Size = new System.Drawing.Size(192, 290);
@@ -392,7 +392,7 @@ namespace VALNODEX
 		private void button1_Click(object sender, System.EventArgs e) //Hozzáadás
 		{
 			
-			BindingManagerBase custCurrencyManager = this.BindingContext[dstagsag1, "csoportok.ID"];
+			BindingManagerBase custCurrencyManager = this.BindingContext[dstagsag1.csoportok, "ID"];
 			if (dstagsag1._Table.Select("ID="+custCurrencyManager.Current.ToString()).Length>0)
 			{
 				MessageBox.Show("Már benne van ebbe a csoportba egyszer!");
@@ -407,7 +407,7 @@ namespace VALNODEX
 
 		private void button2_Click(object sender, System.EventArgs e) //Torlés
 		{
-			BindingManagerBase custCurrencyManager = this.BindingContext[dstagsag1, "Table.ID"];
+			BindingManagerBase custCurrencyManager = this.BindingContext[dstagsag1._Table, "ID"];
 
 			if (sqlConnection1.State.ToString()!="Open")
 			{

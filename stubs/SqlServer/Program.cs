@@ -39,9 +39,9 @@ class Server
     {
         foreach (var batch in Regex.Split(File.ReadAllText(path), @"^\s*GO\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase))
         {
-            var tokens = new Tokens();
-            if (!Execute(batch, new Dictionary<string, object>(), tokens, 0xFD))
-                throw new InvalidOperationException(path + ": " + tokens.Message);
+            var error = Execute(batch, new Dictionary<string, object>(), new Tokens(), 0xFD);
+            if (error != null)
+                throw new InvalidOperationException(path + ": " + error);
         }
     }
 
@@ -189,9 +189,11 @@ class Server
     }
 
     // Runs the statements in order; for each, the rows it yields and a DONE (doneToken: DONE for a
-    // batch, DONEINPROC for an RPC). An error ends the batch with an ERROR token.
-    bool Execute(string sql, Dictionary<string, object> parameters, Tokens t, byte doneToken)
+    // batch, DONEINPROC for an RPC). An error ends the batch with an ERROR token, and its message is
+    // returned.
+    string Execute(string sql, Dictionary<string, object> parameters, Tokens t, byte doneToken)
     {
+        byte final = (byte)(doneToken == 0xFF ? 0xFE : 0xFD); // DONE, or DONEPROC after DONEINPROCs
         try
         {
             foreach (var statement in Statements(Translate(sql)))
@@ -231,15 +233,14 @@ class Server
                 }
                 t.Done(doneToken, More | Count, 0xC1, rows); // SELECT: not counted as rows affected
             }
-            t.Done((byte)(doneToken == 0xFF ? 0xFE : 0xFD), 0, 0, 0);
-            return true;
+            t.Done(final, 0, 0, 0);
+            return null;
         }
         catch (SqliteException e)
         {
-            t.Message = e.Message;
             t.Error(e.SqliteErrorCode, e.Message);
-            t.Done((byte)(doneToken == 0xFF ? 0xFE : 0xFD), Error, 0, 0);
-            return false;
+            t.Done(final, Error, 0, 0);
+            return e.Message;
         }
     }
 
@@ -279,8 +280,6 @@ class Server
 
 class Tokens : MemoryStream
 {
-    public string Message;
-
     public static byte[] BVarchar(string s) => new[] { (byte)s.Length }.Concat(Encoding.Unicode.GetBytes(s)).ToArray();
 
     public void Bytes(params byte[] b) => Write(b);

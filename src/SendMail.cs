@@ -47,7 +47,12 @@ namespace VALNODEX
                 StreamReader reader = new StreamReader(client.GetStream());
 
                 // The server's greeting is read before any command is sent.
-                log.Items.Add( reader.ReadLine());
+                Reply(reader, log, "2");
+
+                sCommand  = "HELO " + System.Net.Dns.GetHostName() + endl;
+                bCommand  = Encoding.ASCII.GetBytes(sCommand.ToCharArray());
+                nwstream.Write(bCommand, 0, bCommand.Length);
+                Reply(reader, log, "2");
 
                 // Line breaks are removed so an address cannot add further commands.
                 sCommand  = "MAIL FROM: <" + StripLineBreaks(From) + ">" + endl;
@@ -55,24 +60,24 @@ namespace VALNODEX
                 nwstream.Write(bCommand, 0, bCommand.Length);
                 // One line is read per command, so each reply shows next to its command only if
                 // the reply fits on one line.
-                log.Items.Add(  reader.ReadLine() );
+                Reply(reader, log, "2");
 
                 sCommand  = "RCPT TO: <" + StripLineBreaks(To) + ">" + endl;
                 bCommand  = Encoding.ASCII.GetBytes(sCommand.ToCharArray());
                 nwstream.Write(bCommand, 0, bCommand.Length);
-                log.Items.Add( reader.ReadLine() );
+                Reply(reader, log, "2");
 
                 sCommand  = "DATA " + endl;
                 bCommand  = Encoding.ASCII.GetBytes(sCommand.ToCharArray());
                 nwstream.Write(bCommand, 0, bCommand.Length);
-                log.Items.Add(  reader.ReadLine() );
+                Reply(reader, log, "3");
 
-                // The message ends at a line holding only "."; DotStuff keeps body lines from
-                // making that line early.
-                sCommand  = "SUBJECT: " + StripLineBreaks(Subject) + endl + DotStuff(Message) + endl + "."+endl;
+                // A blank line ends the header. The message ends at a line holding only ".";
+                // DotStuff keeps body lines from making that line early.
+                sCommand  = "SUBJECT: " + StripLineBreaks(Subject) + endl + endl + DotStuff(Message) + endl + "."+endl;
                 bCommand  = Encoding.ASCII.GetBytes(sCommand.ToCharArray());
                 nwstream.Write(bCommand, 0, bCommand.Length);
-                log.Items.Add(  reader.ReadLine() );
+                Reply(reader, log, "2");
 
                 sCommand  = "QUIT " + endl;
                 bCommand  = Encoding.ASCII.GetBytes(sCommand.ToCharArray());
@@ -90,8 +95,23 @@ namespace VALNODEX
                 // caller.
                 result = "Error: " + ex.ToString();
             }
+            finally
+            {
+                client.Close();
+            }
 
             return result;
+        }
+
+        private static void Reply(StreamReader reader, ComboBox log, string code)
+        {
+            // A reply that does not start with the expected digit (2: done, 3: go on), or a closed
+            // connection, ends the send as an error.
+            string reply = reader.ReadLine();
+            if (reply != null)
+                log.Items.Add(reply);
+            if (reply == null || !reply.StartsWith(code))
+                throw new InvalidOperationException(reply);
         }
 
         private static string StripLineBreaks(string value)

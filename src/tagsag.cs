@@ -66,6 +66,7 @@ namespace VALNODEX
 		{
 			if( disposing )
 			{
+				sqlConnection1.Close();
 				if(components != null)
 				{
 					components.Dispose();

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Data.SqlClient;
 using System.Diagnostics;
 using System.Linq;
@@ -170,7 +171,10 @@ public class TagsagTests : IClassFixture<StandIn>
 	public void Close_ClosesTheDialog()
 	{
 		var form = Open(StandIn.Member("Kiss Péter"));
+		var connection = (SqlConnection)typeof(tagsag).GetField("sqlConnection1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 		Get<Button>(form, "bezar").PerformClick();
 		Assert.True(form.IsDisposed);
+		// The connection that the dialog opened goes back to the pool.
+		Assert.Equal(ConnectionState.Closed, connection.State);
 	}
 }

@@ -393,13 +393,13 @@ namespace VALNODEX
 		private void button1_Click(object sender, System.EventArgs e) //Hozzáadás
 		{
 			
-			BindingManagerBase custCurrencyManager = this.BindingContext[dstagsag1.csoportok, "ID"];
-			if (dstagsag1._Table.Select("ID="+custCurrencyManager.Current.ToString()).Length>0)
+			BindingManagerBase csoportManager = this.BindingContext[dstagsag1.csoportok, "ID"];
+			if (dstagsag1._Table.Select("ID="+csoportManager.Current.ToString()).Length>0)
 			{
 				MessageBox.Show("Már benne van ebbe a csoportba egyszer!");
 				return;
 			}
-			dstagsag1.csoporttagok.AddcsoporttagokRow(((int)custCurrencyManager.Current), Convert.ToInt32(IDlabel.Text));
+			dstagsag1.csoporttagok.AddcsoporttagokRow((int)csoportManager.Current, Convert.ToInt32(IDlabel.Text));
 			sqlDataAdapter_csoporttagok.Update(dstagsag1);
 			dstagsag1._Table.Clear();
 			sqlDataAdapter_tagsag.Fill(dstagsag1);
@@ -408,15 +408,15 @@ namespace VALNODEX
 
 		private void button2_Click(object sender, System.EventArgs e) //Torlés
 		{
-			BindingManagerBase custCurrencyManager = this.BindingContext[dstagsag1._Table, "ID"];
+			BindingManagerBase csoportManager = this.BindingContext[dstagsag1._Table, "ID"];
 
-			if (sqlConnection1.State.ToString()!="Open")
+			if (sqlConnection1.State != ConnectionState.Open)
 			{
 				sqlConnection1.Open();
 			}
 			SqlCommand cmd = new SqlCommand("DELETE FROM csoporttagok WHERE ID=@ID AND CSID=@CSID",sqlConnection1);
 			cmd.Parameters.AddWithValue("@ID", IDlabel.Text);
-			cmd.Parameters.AddWithValue("@CSID", (int)custCurrencyManager.Current);
+			cmd.Parameters.AddWithValue("@CSID", csoportManager.Current);
 			cmd.ExecuteNonQuery();
 			sqlConnection1.Close();
 			dstagsag1._Table.Clear();

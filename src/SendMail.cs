@@ -50,37 +50,37 @@ namespace VALNODEX
                 Reply(reader, log, "2");
 
                 sCommand  = "HELO " + System.Net.Dns.GetHostName() + endl;
-                bCommand  = Encoding.ASCII.GetBytes(sCommand.ToCharArray());
+                bCommand  = Encoding.ASCII.GetBytes(sCommand);
                 nwstream.Write(bCommand, 0, bCommand.Length);
                 Reply(reader, log, "2");
 
                 // Line breaks are removed so an address cannot add further commands.
                 sCommand  = "MAIL FROM: <" + StripLineBreaks(From) + ">" + endl;
-                bCommand  = Encoding.ASCII.GetBytes(sCommand.ToCharArray());
+                bCommand  = Encoding.ASCII.GetBytes(sCommand);
                 nwstream.Write(bCommand, 0, bCommand.Length);
                 // One line is read per command, so each reply shows next to its command only if
                 // the reply fits on one line.
                 Reply(reader, log, "2");
 
                 sCommand  = "RCPT TO: <" + StripLineBreaks(To) + ">" + endl;
-                bCommand  = Encoding.ASCII.GetBytes(sCommand.ToCharArray());
+                bCommand  = Encoding.ASCII.GetBytes(sCommand);
                 nwstream.Write(bCommand, 0, bCommand.Length);
                 Reply(reader, log, "2");
 
                 sCommand  = "DATA " + endl;
-                bCommand  = Encoding.ASCII.GetBytes(sCommand.ToCharArray());
+                bCommand  = Encoding.ASCII.GetBytes(sCommand);
                 nwstream.Write(bCommand, 0, bCommand.Length);
                 Reply(reader, log, "3");
 
                 // A blank line ends the header. The message ends at a line holding only ".";
                 // DotStuff keeps body lines from making that line early.
                 sCommand  = "SUBJECT: " + StripLineBreaks(Subject) + endl + endl + DotStuff(Message) + endl + "."+endl;
-                bCommand  = Encoding.ASCII.GetBytes(sCommand.ToCharArray());
+                bCommand  = Encoding.ASCII.GetBytes(sCommand);
                 nwstream.Write(bCommand, 0, bCommand.Length);
                 Reply(reader, log, "2");
 
                 sCommand  = "QUIT " + endl;
-                bCommand  = Encoding.ASCII.GetBytes(sCommand.ToCharArray());
+                bCommand  = Encoding.ASCII.GetBytes(sCommand);
                 nwstream.Write(bCommand, 0, bCommand.Length);
                 log.Items.Add( reader.ReadLine() );
 
